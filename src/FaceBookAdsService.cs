@@ -1,0 +1,101 @@
+using UnityEngine;
+using UnityEngine.Events;
+using System.Collections;
+using AudienceNetwork;
+
+public class FaceBookAdsService : ServiceBase<FaceBookAdsService>
+{
+    private InterstitialAd interstitialAd;
+    private bool didCloseInterstitial;
+    public bool didLoadInterstisial;
+
+    private RewardedVideoAd rewardedVideoAd;
+    private bool didCloseRewardedVideo;
+    public bool didLoadRewardedViedo;
+
+    private AdView bannerAd;
+
+    private AndroidJavaObject adWrapper;
+
+    public override void Initizlize()
+    {
+        if (APP.GameData.GetIsPurchaseInApp())
+        {
+            return;
+        }
+
+        com.meet.admanager.android.AdSDK.init();
+        com.meet.admanager.android.AdManager.addLoadListener(new LoadProxy());
+    }
+
+    public void ShowInterstitialAd()
+    {
+    }
+
+    public void ShowRewardedVideo()
+    {
+    }
+
+    public void LoadInterstitialAds()
+    {
+    }
+
+    public void LoadRewardedVidoe()
+    {
+    }
+
+    public void AddExtraMoves()
+    {
+        APP.BILogService.AdsExtraMovesSuccess();
+       
+        APP.GameData.SetCurTotalMoves(3);
+        APP.EventManager.DispatchEvent(1103, null);
+
+        APP.FaceBookAdsService.LoadRewardedVidoe();
+    }
+
+    #region banner
+    private void LoadBannerAd()
+    {
+    }
+
+    IEnumerator ShowBannerAds()
+    {
+        while (true)
+        {
+           LoadBannerAd();
+
+            yield return new WaitForSeconds(60.0f);
+        }
+    }
+
+    class LoadProxy : com.meet.admanager.android.IAdCallback
+    {
+        public void onAdStart (AndroidJavaObject adWrapper, string placementId)
+        {
+            Debug.Log ("onAdStart:" + placementId);
+        }
+
+        public void onAdLoaded (AndroidJavaObject adWrapper, string placementId)
+        {
+            Debug.Log ("onAdLoaded:" + placementId);
+        }
+
+        public void onAdClose (AndroidJavaObject adWrapper, string placementId)
+        {
+            Debug.Log ("onAdClose:" + placementId);
+        }
+
+        public void onAdRewarded (AndroidJavaObject adWrapper, string placementId)
+        {
+            Debug.Log ("onAdRewarded:" + placementId);
+
+        }
+
+        public void onAdError (AndroidJavaObject adWrapper, AndroidJavaObject placementId, string message)
+        {
+            Debug.Log ("onAdError:" + placementId);
+        }
+    }
+    #endregion
+}
