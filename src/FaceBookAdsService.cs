@@ -26,22 +26,45 @@ public class FaceBookAdsService : ServiceBase<FaceBookAdsService>
 
         com.meet.admanager.android.AdSDK.init();
         com.meet.admanager.android.AdManager.addLoadListener(new LoadProxy());
+        StartCoroutine(ShowBannerAds());
     }
 
     public void ShowInterstitialAd()
     {
+        if (!didLoadInterstisial)
+        {
+            return;
+        }
+        didLoadInterstisial = false;
+        if (com.meet.admanager.android.AdManager.canShow(adWrapper))
+        {
+            com.meet.admanager.android.AdManager.showInterstitial(adWrapper);
+            APP.BILogService.AdsInterstitialShow();
+        }
+        else
+        {
+            APP.BILogService.AdsInterstitialFailed();
+        }
     }
 
     public void ShowRewardedVideo()
     {
+        if (didLoadRewardedViedo && com.meet.admanager.android.AdManager.canShow(adWrapper))
+        {
+            com.meet.admanager.android.AdManager.showRewarded(adWrapper);
+        }
     }
 
     public void LoadInterstitialAds()
     {
+        adWrapper = com.meet.admanager.android.AdManager.getAdWrapper();
+        didLoadInterstisial = adWrapper != null;
     }
 
     public void LoadRewardedVidoe()
     {
+        adWrapper = com.meet.admanager.android.AdManager.getAdWrapper();
+        didLoadRewardedViedo = adWrapper != null;
     }
 
     public void AddExtraMoves()
@@ -57,6 +80,11 @@ public class FaceBookAdsService : ServiceBase<FaceBookAdsService>
     #region banner
     private void LoadBannerAd()
     {
+        adWrapper = com.meet.admanager.android.AdManager.getAdWrapper();
+        if (com.meet.admanager.android.AdManager.canShow(adWrapper))
+        {
+            com.meet.admanager.android.AdManager.showBanner(adWrapper);
+        }
     }
 
     IEnumerator ShowBannerAds()

@@ -64,25 +64,37 @@ public class LogUtils
 
     public void Log(string str)
     {
+        UnityEngine.Debug.Log(Tag(str));
     }
     #region 重载
     public void LogError(object message)
     {
+        UnityEngine.Debug.LogError(Tag(message));
     }
     public void LogException(Exception exception)
     {
+        UnityEngine.Debug.LogError(Tag(exception));
     }
     public void LogWarning(object message)
     {
+        UnityEngine.Debug.LogWarning(Tag(message));
     }
     public void LogFormat(string format, params object[] args)
     {
+        UnityEngine.Debug.LogFormat(Tag(format), args);
     }
     public void LogErrorFormat(string format, params object[] args)
     {
+        UnityEngine.Debug.LogErrorFormat(Tag(format), args);
     }
     public void LogWarningFormat(string format, params object[] args)
     {
+        UnityEngine.Debug.LogWarningFormat(Tag(format), args);
+    }
+    // 加上模块名和颜色
+    private string Tag(object message)
+    {
+        return "<color=" + color + ">[" + module + "]</color> " + message;
     }
     #endregion
 }

@@ -122,15 +122,15 @@ public class Purchaser : MonoBehaviour, IStoreListener {
         UnityEngine.Debug.Log("receipt:" + args.purchasedProduct.receipt);
         var receiptJsonData = JsonMapper.ToObject(args.purchasedProduct.receipt);
         var purchaseToken = "";
-        if (receiptJsonData.Contains("Payload")) {
+        if (receiptJsonData.ContainsKey("Payload")) {
             var payload = (string) receiptJsonData["Payload"];
             UnityEngine.Debug.Log("has payload:" + payload);
             receiptJsonData = JsonMapper.ToObject(payload);
-            if (receiptJsonData.Contains("json")) {
+            if (receiptJsonData.ContainsKey("json")) {
                 string json = (string) receiptJsonData["json"];
                 UnityEngine.Debug.Log("has json:" + json);
                 receiptJsonData = JsonMapper.ToObject(json);
-                if (receiptJsonData.Contains("purchaseToken")) {
+                if (receiptJsonData.ContainsKey("purchaseToken")) {
                     purchaseToken = (string) receiptJsonData["purchaseToken"];
                     UnityEngine.Debug.Log("has purchaseToken:" + purchaseToken);
                 }

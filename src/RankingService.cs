@@ -11,10 +11,12 @@ public class RankingService : ServiceBase<RankingService>
 
     public override void Initizlize ()
     {
+        Social.localUser.Authenticate (HandleAuthenicated);
     }
 
     public void ShowRankList ()
     {
+        Social.ShowLeaderboardUI ();
     }
 
     /// <summary>
@@ -22,6 +24,10 @@ public class RankingService : ServiceBase<RankingService>
     /// </summary>
     public void ReportScore ()
     {
+        if (gameCenterState)
+        {
+            Social.ReportScore (APP.GameData.GetCurGameLevel (), RANK_LIST_ID, HandleScoreReported);
+        }
     }
 
     /// <param name="isSuccess">If set to <c>true</c> is success.</param>

@@ -1,0 +1,4 @@
+public enum GameEvent
+{
+    MOBILE_VIBRATE = EventCode.NOTIFY_MOBILE_SHAKE,
+}

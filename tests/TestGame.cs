@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the player's scene on empty saved data and feeds it the player's commands, keeping what they print.
+static class TestGame
+{
+    public static void Start(bool keepSaved = false)
+    {
+        if (keepSaved) PlayerPrefs.Reload(); else PlayerPrefs.DeleteAll();
+        UnityEngine.Random.InitState(7);
+        Player.LoadScene();
+    }
+
+    public static string Run(params string[] commands)
+    {
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        try { foreach (var c in commands) Player.Execute(c); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
+    }
+
+    // From the start to the run phase of the current level, with shooting open.
+    public static string Play() => Run("wait 2", "click imgMainBg", "wait 9");
+
+    public static string Screen() => Run("screen");
+
+    public static string Map() => Run("map");
+
+    public static CylinderItem Piece(int row, int col) => GameObject.Find("cylinder[" + row + "," + col + "]")?.GetComponent<CylinderItem>();
+
+    public static COLOR_ID BallColour() =>
+        Enum.GetValues<COLOR_ID>().First(id => CommonFunction.GetColorNumberByColorID(id) == "#" + ColorUtility.ToHtmlStringRGB(APP.GameData.GetCurBulletColor()));
+
+    // A lit piece that the camera sees, of the ball's colour or, with match false, of another.
+    public static CylinderItem VisiblePiece(bool match = true) =>
+        GameObject.Find("CylinederGroup").GetComponentsInChildren<CylinderItem>()
+            .Where(p => p.curColorID != COLOR_ID.DARK && (p.curColorID == BallColour()) == match)
+            .FirstOrDefault(p =>
+            {
+                var s = Camera.main.WorldToScreenPoint(p.transform.position);
+                return Physics.Raycast(Camera.main.ScreenPointToRay(s), out var hit, 512) && hit.collider.gameObject == p.gameObject;
+            });
+
+    public static string Shoot(CylinderItem piece) => Run("tap " + piece.name, "wait 1");
+}
