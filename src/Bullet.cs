@@ -97,7 +97,7 @@ public class Bullet : MonoBehaviour
         {
             // A wrong colour pushes the bullet flat away from what it hit, with no vertical part,
             // so it bounces to the side.
-            Vector3 targetDir = (collision.gameObject.transform.position - transform.position) * 20;
+            Vector3 targetDir = (transform.position - collision.gameObject.transform.position) * 20;
             Vector3 bounceDir = new Vector3(targetDir.x, 0, targetDir.z);
 
             StopShoot();

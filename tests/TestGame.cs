@@ -38,15 +38,32 @@ static class TestGame
     public static COLOR_ID BallColour() =>
         Enum.GetValues<COLOR_ID>().First(id => CommonFunction.GetColorNumberByColorID(id) == "#" + ColorUtility.ToHtmlStringRGB(APP.GameData.GetCurBulletColor()));
 
-    // A lit piece that the camera sees, of the ball's colour or, with match false, of another.
-    public static CylinderItem VisiblePiece(bool match = true) =>
+    // A lit piece that the camera sees, nearest the middle of the screen, of the ball's colour or, with match false, of another.
+    public static CylinderItem VisiblePiece(bool match = true, Func<CylinderItem, bool> where = null) =>
         GameObject.Find("CylinederGroup").GetComponentsInChildren<CylinderItem>()
-            .Where(p => p.curColorID != COLOR_ID.DARK && (p.curColorID == BallColour()) == match)
+            .Where(p => p.curColorID != COLOR_ID.DARK && (p.curColorID == BallColour()) == match && (where == null || where(p)))
+            .OrderBy(p => System.Math.Abs(Camera.main.WorldToScreenPoint(p.transform.position).x - 540))
             .FirstOrDefault(p =>
             {
                 var s = Camera.main.WorldToScreenPoint(p.transform.position);
                 return Physics.Raycast(Camera.main.ScreenPointToRay(s), out var hit, 512) && hit.collider.gameObject == p.gameObject;
             });
 
+    // A visible piece, turning the camera until one is in sight.
+    public static CylinderItem Aim(bool match = true, Func<CylinderItem, bool> where = null)
+    {
+        for (int turn = 0; turn < 12; turn++, Run("swipe 150", "wait 2"))
+            if (VisiblePiece(match, where) is CylinderItem piece) return piece;
+        throw new Xunit.Sdk.XunitException("no piece in sight");
+    }
+
     public static string Shoot(CylinderItem piece) => Run("tap " + piece.name, "wait 1");
+
+    public static Bullet[] Flying() => UnityEngine.Object.FindObjectsOfType(typeof(Bullet)).Cast<Bullet>().Where(b => b.isShoot).ToArray();
+
+    public static string TapAt(Vector3 world)
+    {
+        var p = Camera.main.WorldToScreenPoint(world);
+        return Run(FormattableString.Invariant($"tap {p.x:F0} {p.y:F0}"));
+    }
 }
