@@ -249,7 +249,12 @@ namespace DG.Tweening
             new Tweener(slider, duration, () => { var s = slider.value; return p => slider.value = Mathf.Lerp(s, end, p); });
 
         public static Tweener DOText(this Text text, string end, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null) =>
-            new Tweener(text, duration, () => p => text.text = end.Substring(0, (int)Math.Round(end.Length * p)));
+            new Tweener(text, duration, () =>
+            {
+                var s = text.text;
+                // The typed part of the new text, followed by what is left of the old one, up to the new length.
+                return p => { int n = (int)Math.Round(end.Length * p); text.text = end.Substring(0, n) + (Math.Min(s.Length, end.Length) > n ? s.Substring(n, Math.Min(s.Length, end.Length) - n) : ""); };
+            });
     }
 
     public enum ScrambleMode { None }

@@ -9,9 +9,10 @@ using Xunit;
 // Starts the player's scene on empty saved data and feeds it the player's commands, keeping what they print.
 static class TestGame
 {
-    public static void Start(bool keepSaved = false)
+    public static void Start(bool keepSaved = false, Action saved = null)
     {
         if (keepSaved) PlayerPrefs.Reload(); else PlayerPrefs.DeleteAll();
+        saved?.Invoke();
         UnityEngine.Random.InitState(7);
         Player.LoadScene();
     }

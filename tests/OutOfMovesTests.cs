@@ -1,0 +1,82 @@
+using System.Linq;
+using com.meet.admanager.android;
+using UnityEngine;
+using Xunit;
+
+public class OutOfMovesTests
+{
+    // Bounces balls off the tower until no move is left, then waits out the time-out.
+    static string RunOut()
+    {
+        while (APP.GameData.GetCurTotalMoves() > 0) TestGame.Shoot(TestGame.Aim(false));
+        return TestGame.Run("wait 4", "screen");
+    }
+
+    static string[] Logged(string prefix) => Amplitude.Instance.Events.Where(e => e.name.StartsWith(prefix)).Select(e => e.name + " " + e.json).ToArray();
+
+    [Fact]
+    public void ConfirmingTheOfferPlaysTheRewardedAdAndGivesThreeMoves()
+    {
+        TestGame.Start();
+        TestGame.Play();
+        Assert.Contains("UIExtraMoves:", RunOut());
+        string after = TestGame.Run("click btnConfirm", "wait 1", "screen");
+        Assert.DoesNotContain("UIExtraMoves:", after);
+        Assert.Contains("txtLeftMoves \"3\"", after);
+        Assert.Equal(new[] { "rewarded" }, AdManager.Shown.Where(a => a != "banner"));
+        Assert.Equal(new[] { "3more_moves_success {\"level\":1}", "3more_moves_start {\"level\":1}" }, Logged("3more"));
+        TestGame.Shoot(TestGame.Aim(false));
+        Assert.Equal(2, APP.GameData.GetCurTotalMoves());
+    }
+
+    [Fact]
+    public void CancellingTheOfferFailsTheLevelAndTheStartScreenShowsTheFailedMark()
+    {
+        TestGame.Start();
+        APP.GameData.SetCurGameLevel(1);
+        TestGame.Play();
+        TestGame.Shoot(TestGame.Aim());
+        APP.GameData.SetCurTotalMoves(1);
+        Assert.Contains("UIExtraMoves:", RunOut());
+        float reached = APP.GameData.GetCurLevelPercent();
+        Assert.True(reached > 0);
+        string failed = TestGame.Run("click btnCancel", "wait 1", "screen");
+        Assert.Contains("UILevelFailed: txtTips \"Level Failed\"", failed);
+        Assert.Contains("Failure", VibrationManager.Played);
+        Assert.Equal(reached, PlayerPrefs.GetFloat(Constants.SDKEY_LEVEL_FAILD_PERCENT_RECORD), 3);
+        Assert.Equal(new[] { "level_failed {\"level\":2}" }, Logged("level_failed"));
+        string start = TestGame.Run("wait 4", "screen");
+        Assert.Contains("UIGameStart:", start);
+        Assert.DoesNotContain("UILevelFailed", start);
+        Assert.Contains("txtCurLevelNum \"2\"", start);
+        Assert.Contains("txtFailedProgress \"" + (int)(reached * 100) + "%\"", start);
+        Assert.True(((UIGameProgress)APP.UIManager.GetUIByType("UIGameProgress")).failedSlider.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void WithNoAdToShowTheOfferStaysAndATipSaysSo()
+    {
+        TestGame.Start(saved: () => PlayerPrefs.SetInt(Constants.SDKEY_IS_PURCHASE_IN_APP, 1));
+        TestGame.Play();
+        RunOut();
+        string shown = TestGame.Run("click btnConfirm", "wait 0.5", "screen");
+        Assert.Contains("UIMessageTips: txtMsgTips \"The video is not ready, please retry later.\"", shown);
+        Assert.Contains("UIExtraMoves:", shown);
+        Assert.Empty(AdManager.Shown);
+    }
+
+    [Fact]
+    public void OutOfMovesAtAFullTowerTheLevelIsWonWithNoOffer()
+    {
+        TestGame.Start();
+        TestGame.Play();
+        APP.GameData.SetCurTotalMoves(3);
+        for (int shot = 0; shot < 3; shot++) TestGame.Shoot(TestGame.Aim());
+        Assert.Equal(0, APP.GameData.GetCurTotalMoves());
+        string end = TestGame.Run("wait 1", "screen");
+        Assert.Contains("UILevelSuccess:", end);
+        Assert.DoesNotContain("UIExtraMoves", TestGame.Run("wait 4", "screen"));
+        Assert.Empty(Logged("3more"));
+        Assert.Equal(1, APP.GameData.GetCurGameLevel());
+    }
+}
