@@ -138,6 +138,8 @@ namespace UnityEngine.Purchasing
         static bool approve;
         static int orders;
 
+        static UnityPurchasing() => Engine.AddResetHook(() => approve = false);
+
         // Only a test's own call sets the store to approve purchases.
         public static void SetApprovedForTest(bool approved) => approve = approved;
 

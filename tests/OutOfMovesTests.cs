@@ -6,13 +6,13 @@ using Xunit;
 public class OutOfMovesTests
 {
     // Bounces balls off the tower until no move is left, then waits out the time-out.
-    static string RunOut()
+    public static string RunOut()
     {
         while (APP.GameData.GetCurTotalMoves() > 0) TestGame.Shoot(TestGame.Aim(false));
         return TestGame.Run("wait 4", "screen");
     }
 
-    static string[] Logged(string prefix) => Amplitude.Instance.Events.Where(e => e.name.StartsWith(prefix)).Select(e => e.name + " " + e.json).ToArray();
+    public static string[] Logged(string prefix) => Amplitude.Instance.Events.Where(e => e.name.StartsWith(prefix)).Select(e => e.name + " " + e.json).ToArray();
 
     [Fact]
     public void ConfirmingTheOfferPlaysTheRewardedAdAndGivesThreeMoves()

@@ -17,12 +17,14 @@ static class TestGame
         Player.LoadScene();
     }
 
-    public static string Run(params string[] commands)
+    public static string Run(params string[] commands) => Capture(() => { foreach (var c in commands) Player.Execute(c); });
+
+    public static string Capture(Action action)
     {
         var output = new StringWriter();
         var console = Console.Out;
         Console.SetOut(output);
-        try { foreach (var c in commands) Player.Execute(c); }
+        try { action(); }
         finally { Console.SetOut(console); }
         return output.ToString();
     }
