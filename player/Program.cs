@@ -63,9 +63,9 @@ public static class Player
         string arg = words.Length > 1 ? string.Join(" ", words.Skip(1)) : "";
         switch (words[0])
         {
-            case "wait": Engine.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
-            case "tap": Tap(words.Length == 3 ? new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0) : ScreenPointOf(arg)); break;
-            case "swipe": Swipe(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+            case "wait": Engine.Run(Number(arg)); break;
+            case "tap": Tap(words.Length == 3 ? new Vector3(Number(words[1]), Number(words[2]), 0) : ScreenPointOf(arg)); break;
+            case "swipe": Swipe(Number(arg)); break;
             case "click": Click(arg); break;
             case "key": Input.Key(Enum.Parse<KeyCode>(arg)); Engine.Frame(); break;
             case "screen": PrintScreen(); break;
@@ -75,6 +75,8 @@ public static class Player
         }
         return !Application.isQuitting;
     }
+
+    static float Number(string text) => float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 
     static Vector3 ScreenPointOf(string name)
     {

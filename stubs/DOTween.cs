@@ -197,10 +197,10 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOMove(this Transform t, Vector3 end, float duration, bool snapping = false) =>
+        public static Tweener DOMove(this Transform t, Vector3 end, float duration) =>
             new Tweener(t, duration, () => { var s = t.position; return p => t.position = Vector3.Lerp(s, end, p); });
 
-        public static Tweener DOMoveY(this Transform t, float end, float duration, bool snapping = false) =>
+        public static Tweener DOMoveY(this Transform t, float end, float duration) =>
             new Tweener(t, duration, () => { var s = t.position.y; return p => t.position = new Vector3(t.position.x, Mathf.Lerp(s, end, p), t.position.z); });
 
         public static Tweener DOScale(this Transform t, Vector3 end, float duration) =>
@@ -245,10 +245,10 @@ namespace DG.Tweening
         public static Tweener DOFillAmount(this Image image, float end, float duration) =>
             new Tweener(image, duration, () => { var s = image.fillAmount; return p => image.fillAmount = Mathf.Lerp(s, end, p); });
 
-        public static Tweener DOValue(this Slider slider, float end, float duration, bool snapping = false) =>
+        public static Tweener DOValue(this Slider slider, float end, float duration) =>
             new Tweener(slider, duration, () => { var s = slider.value; return p => slider.value = Mathf.Lerp(s, end, p); });
 
-        public static Tweener DOText(this Text text, string end, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null) =>
+        public static Tweener DOText(this Text text, string end, float duration) =>
             new Tweener(text, duration, () =>
             {
                 var s = text.text;
@@ -256,6 +256,4 @@ namespace DG.Tweening
                 return p => { int n = (int)Math.Round(end.Length * p); text.text = end.Substring(0, n) + (Math.Min(s.Length, end.Length) > n ? s.Substring(n, Math.Min(s.Length, end.Length) - n) : ""); };
             });
     }
-
-    public enum ScrambleMode { None }
 }

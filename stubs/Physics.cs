@@ -51,8 +51,6 @@ namespace UnityEngine
     {
         public Collider collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.GetComponent<Rigidbody>();
         internal Collision(Collider other) { collider = other; }
     }
 
@@ -67,7 +65,6 @@ namespace UnityEngine
         public Collider collider;
         public Vector3 point;
         public float distance;
-        public Transform transform => collider.transform;
     }
 
     public static class Physics

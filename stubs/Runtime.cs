@@ -30,7 +30,7 @@ namespace UnityEngine
         internal static void Reset() { time = unscaledTime = fixedTime = deltaTime = 0; frameCount = 0; timeScale = 1; }
     }
 
-    public enum KeyCode { None, Escape, Home, Space, Return }
+    public enum KeyCode { None, Escape, Home }
 
     // Mouse button 0 and keys, set by the player before a frame and cleared after it.
     public static class Input
@@ -100,7 +100,6 @@ namespace UnityEngine
         public static void Save() => System.IO.File.WriteAllLines(File, Values.Select(p => p.Key + "\t" + p.Value));
         public static void DeleteAll() { values = new Dictionary<string, string>(); if (System.IO.File.Exists(File)) System.IO.File.Delete(File); }
         public static void Reload() => values = null;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => int.TryParse(Get(key), out var v) ? v : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) =>
             float.TryParse(Get(key), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
