@@ -81,7 +81,7 @@ namespace UnityEngine
             public void Refresh() { c = collider.transform.position + collider.center; h = collider.Half; }
         }
 
-        static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+        static List<(Collider, Collider)> contacts = new List<(Collider, Collider)>();
 
         static List<Body> Bodies() => Engine.Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>())
             .Select(c => { var rb = c.GetComponent<Rigidbody>(); var b = new Body { collider = c, rb = rb, dynamic = rb != null && !rb.isKinematic }; b.Refresh(); return b; })
@@ -176,16 +176,19 @@ namespace UnityEngine
                             a.rb.velocity -= side.normalized * Math.Min(side.magnitude, -vn * Friction);
                         }
                     }
-            var now = new HashSet<(Collider, Collider)>();
+            // Pairs are kept in scene order, so callbacks come in the same order on every run.
+            var now = new List<(Collider, Collider)>();
             for (int i = 0; i < bodies.Count; i++)
                 for (int j = i + 1; j < bodies.Count; j++)
                     if ((bodies[i].dynamic || bodies[j].dynamic) && bodies[i].collider.gameObject != bodies[j].collider.gameObject && Touch(bodies[i], bodies[j], out _, out _))
                         now.Add((bodies[i].collider, bodies[j].collider));
             foreach (var b in bodies.Where(b => b.rb != null)) { b.rb.lastPosition = b.rb.transform.position; b.rb.tracked = true; }
             var before = contacts;
+            var touching = new HashSet<(Collider, Collider)>(now);
             contacts = now;
-            foreach (var pair in now) Send(pair, before.Contains(pair) ? "OnCollisionStay" : "OnCollisionEnter");
-            foreach (var pair in before.Where(p => !now.Contains(p))) Send(pair, "OnCollisionExit");
+            var had = new HashSet<(Collider, Collider)>(before);
+            foreach (var pair in now) Send(pair, had.Contains(pair) ? "OnCollisionStay" : "OnCollisionEnter");
+            foreach (var pair in before.Where(p => !touching.Contains(p))) Send(pair, "OnCollisionExit");
         }
 
         // Both sides hear of a pair, the second even when the first side's callback deactivated its object.
