@@ -339,10 +339,7 @@ namespace UnityEngine
         {
             GameObject source = original is Component oc ? oc.gameObject : (GameObject)original;
             var map = new Dictionary<Object, Object>();
-            bool wasBuilding = buildingAsset;
-            buildingAsset = false;
             var copy = CopyTree(source, parent, map, true);
-            buildingAsset = wasBuilding;
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
             foreach (var g in copy.GetComponentsInChildren<Transform>(true)) foreach (var c in g.gameObject.components.ToArray()) Awake(c);
@@ -389,7 +386,7 @@ namespace UnityEngine
         }
     }
 
-    // Engine parts that hold their own references (events, particle modules) copy themselves on Instantiate.
+    // Engine parts that hold references of their own (a button's click event) copy themselves on Instantiate.
     internal interface ICopied
     {
         object Copy(Func<Object, Object> remap);

@@ -177,7 +177,7 @@ namespace com.meet.admanager.android
         internal static AndroidJavaObject wrapper;
         internal static bool loaded;
 
-        static AdSDK() => Engine.AddResetHook(() => { wrapper = null; loaded = false; Fill = true; AdManager.Reset(); });
+        static AdSDK() => Engine.AddResetHook(() => { wrapper = null; loaded = false; Fill = true; });
 
         public static void init()
         {
@@ -197,7 +197,7 @@ namespace com.meet.admanager.android
         static readonly List<object> listeners = new List<object>();
         public static readonly List<string> Shown = new List<string>();
 
-        internal static void Reset() { listeners.Clear(); Shown.Clear(); }
+        static AdManager() => Engine.AddResetHook(() => { listeners.Clear(); Shown.Clear(); });
 
         // Listeners are the game's IAdCallback implementations, called by their method names.
         public static void addLoadListener(object listener) => listeners.Add(listener);

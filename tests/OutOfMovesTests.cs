@@ -5,26 +5,17 @@ using Xunit;
 
 public class OutOfMovesTests
 {
-    // Bounces balls off the tower until no move is left, then waits out the time-out.
-    public static string RunOut()
-    {
-        while (APP.GameData.GetCurTotalMoves() > 0) TestGame.Shoot(TestGame.Aim(false));
-        return TestGame.Run("wait 4", "screen");
-    }
-
-    public static string[] Logged(string prefix) => Amplitude.Instance.Events.Where(e => e.name.StartsWith(prefix)).Select(e => e.name + " " + e.json).ToArray();
-
     [Fact]
     public void ConfirmingTheOfferPlaysTheRewardedAdAndGivesThreeMoves()
     {
         TestGame.Start();
         TestGame.Play();
-        Assert.Contains("UIExtraMoves:", RunOut());
+        Assert.Contains("UIExtraMoves:", TestGame.RunOut());
         string after = TestGame.Run("click btnConfirm", "wait 1", "screen");
         Assert.DoesNotContain("UIExtraMoves:", after);
         Assert.Contains("txtLeftMoves \"3\"", after);
         Assert.Equal(new[] { "rewarded" }, AdManager.Shown.Where(a => a != "banner"));
-        Assert.Equal(new[] { "3more_moves_success {\"level\":1}", "3more_moves_start {\"level\":1}" }, Logged("3more"));
+        Assert.Equal(new[] { "3more_moves_success {\"level\":1}", "3more_moves_start {\"level\":1}" }, TestGame.Logged("3more"));
         TestGame.Shoot(TestGame.Aim(false));
         Assert.Equal(2, APP.GameData.GetCurTotalMoves());
     }
@@ -37,14 +28,14 @@ public class OutOfMovesTests
         TestGame.Play();
         TestGame.Shoot(TestGame.Aim());
         APP.GameData.SetCurTotalMoves(1);
-        Assert.Contains("UIExtraMoves:", RunOut());
+        Assert.Contains("UIExtraMoves:", TestGame.RunOut());
         float reached = APP.GameData.GetCurLevelPercent();
         Assert.True(reached > 0);
         string failed = TestGame.Run("click btnCancel", "wait 1", "screen");
         Assert.Contains("UILevelFailed: txtTips \"Level Failed\"", failed);
         Assert.Contains("Failure", VibrationManager.Played);
         Assert.Equal(reached, PlayerPrefs.GetFloat(Constants.SDKEY_LEVEL_FAILD_PERCENT_RECORD), 3);
-        Assert.Equal(new[] { "level_failed {\"level\":2}" }, Logged("level_failed"));
+        Assert.Equal(new[] { "level_failed {\"level\":2}" }, TestGame.Logged("level_failed"));
         string start = TestGame.Run("wait 4", "screen");
         Assert.Contains("UIGameStart:", start);
         Assert.DoesNotContain("UILevelFailed", start);
@@ -58,7 +49,7 @@ public class OutOfMovesTests
     {
         TestGame.Start(saved: () => PlayerPrefs.SetInt(Constants.SDKEY_IS_PURCHASE_IN_APP, 1));
         TestGame.Play();
-        RunOut();
+        TestGame.RunOut();
         string shown = TestGame.Run("click btnConfirm", "wait 0.5", "screen");
         Assert.Contains("UIMessageTips: txtMsgTips \"The video is not ready, please retry later.\"", shown);
         Assert.Contains("UIExtraMoves:", shown);
@@ -76,7 +67,7 @@ public class OutOfMovesTests
         string end = TestGame.Run("wait 1", "screen");
         Assert.Contains("UILevelSuccess:", end);
         Assert.DoesNotContain("UIExtraMoves", TestGame.Run("wait 4", "screen"));
-        Assert.Empty(Logged("3more"));
+        Assert.Empty(TestGame.Logged("3more"));
         Assert.Equal(1, APP.GameData.GetCurGameLevel());
     }
 }

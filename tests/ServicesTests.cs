@@ -6,8 +6,6 @@ using Xunit;
 
 public class ServicesTests
 {
-    static string[] Logged(string prefix) => OutOfMovesTests.Logged(prefix);
-
     [Fact]
     public void TheNoAdsButtonWaitsForTheStoreWhichAnswersUnpaid()
     {
@@ -17,9 +15,9 @@ public class ServicesTests
         Assert.DoesNotContain("UIWaiting:", after);
         Assert.Contains("[btnNoAds]", after);
         Assert.False(APP.GameData.GetIsPurchaseInApp());
-        Assert.Contains("\"productId\":\"no_ads_01\"", Logged("no_ads_result").Single());
-        Assert.Contains("\"result\":\"false\"", Logged("no_ads_result").Single());
-        Assert.Single(Logged("no_ads_click"));
+        Assert.Contains("\"productId\":\"no_ads_01\"", TestGame.Logged("no_ads_result").Single());
+        Assert.Contains("\"result\":\"false\"", TestGame.Logged("no_ads_result").Single());
+        Assert.Single(TestGame.Logged("no_ads_click"));
     }
 
     [Fact]
@@ -30,7 +28,7 @@ public class ServicesTests
         string after = TestGame.Run("wait 2", "click btnNoAds", "wait 1", "screen");
         Assert.True(APP.GameData.GetIsPurchaseInApp());
         Assert.DoesNotContain("[btnNoAds]", after);
-        Assert.Contains("\"result\":\"true\"", Logged("no_ads_result").Single());
+        Assert.Contains("\"result\":\"true\"", TestGame.Logged("no_ads_result").Single());
         TestGame.Start(keepSaved: true);
         TestGame.Run("wait 65");
         Assert.Null(AdManager.getAdWrapper());
@@ -53,12 +51,12 @@ public class ServicesTests
     {
         TestGame.Start(saved: () => PlayerPrefs.SetInt(Constants.SDKEY_GAME_LEVEL_RECORD, 9));
         Assert.Contains("UIExclusiveOffer:", TestGame.Run("wait 2", "screen"));
-        Assert.Equal("sales_show {\"level\":10}", Logged("sales_show").Single());
+        Assert.Equal("sales_show {\"level\":10}", TestGame.Logged("sales_show").Single());
         string bought = TestGame.Run("click btnBuy", "wait 0.3", "screen");
         Assert.Contains("UIWaiting:", bought);
         Assert.DoesNotContain("UIExclusiveOffer:", TestGame.Run("wait 1", "screen"));
-        Assert.Single(Logged("sales_click"));
-        Assert.Contains("no_ads_02", Logged("no_ads_result").Single());
+        Assert.Single(TestGame.Logged("sales_click"));
+        Assert.Contains("no_ads_02", TestGame.Logged("no_ads_result").Single());
 
         TestGame.Start(keepSaved: true);
         TestGame.Run("wait 2", "click imgBGMask", "wait 1");
@@ -76,10 +74,10 @@ public class ServicesTests
         TestGame.Play();
         Assert.Equal(new[] { "banner" }, AdManager.Shown);
         APP.GameData.SetCurTotalMoves(1);
-        OutOfMovesTests.RunOut();
+        TestGame.RunOut();
         TestGame.Run("click btnCancel", "wait 5");
         Assert.Equal(new[] { "banner", "interstitial" }, AdManager.Shown);
-        Assert.Single(Logged("interstitial_show"));
+        Assert.Single(TestGame.Logged("interstitial_show"));
 
         // The network runs dry: the next banner uses up the loaded ad and the next interstitial cannot show.
         AdSDK.Fill = false;
@@ -87,9 +85,9 @@ public class ServicesTests
         Assert.Equal(new[] { "banner", "interstitial", "banner" }, AdManager.Shown);
         TestGame.Play();
         APP.GameData.SetCurTotalMoves(1);
-        OutOfMovesTests.RunOut();
+        TestGame.RunOut();
         TestGame.Run("click btnCancel", "wait 5");
-        Assert.Equal(new[] { "interstitial_failed {\"level\":2}" }, Logged("interstitial_failed"));
+        Assert.Equal(new[] { "interstitial_failed {\"level\":2}" }, TestGame.Logged("interstitial_failed"));
         Assert.Equal(3, AdManager.Shown.Count);
     }
 

@@ -70,7 +70,7 @@ public class SettingsTests
     {
         TestGame.Start();
         TestGame.Play();
-        Assert.Contains("<color=#008000>[RES]</color> OnTimeOut", OutOfMovesTests.RunOut());
+        Assert.Contains("<color=#008000>[RES]</color> OnTimeOut", TestGame.RunOut());
     }
 
     [Fact]

@@ -34,6 +34,16 @@ static class TestGame
 
     public static string Screen() => Run("screen");
 
+    // Bounces balls off the tower until no move is left, then waits out the time-out.
+    public static string RunOut()
+    {
+        while (APP.GameData.GetCurTotalMoves() > 0) Shoot(Aim(false));
+        return Run("wait 4", "screen");
+    }
+
+    // The analytics events whose name starts so, as "name json".
+    public static string[] Logged(string prefix) => Amplitude.Instance.Events.Where(e => e.name.StartsWith(prefix)).Select(e => e.name + " " + e.json).ToArray();
+
     public static string Map() => Run("map");
 
     public static CylinderItem Piece(int row, int col) => GameObject.Find("cylinder[" + row + "," + col + "]")?.GetComponent<CylinderItem>();
