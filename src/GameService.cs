@@ -89,7 +89,7 @@ public class GameService : ServiceBase<GameService>, com.meet.admanager.android.
         if (!this.isInitGuideInfo)
             return;
         
-        DOTween.Clear();
+        DOTween.Kill(gameObject);
         imgFinger.gameObject.SetActive(false);
     }
 
@@ -104,6 +104,7 @@ public class GameService : ServiceBase<GameService>, com.meet.admanager.android.
             .Append(cameraTrans.DOPath(cameraWayPointsBack.ToArray(), 3, PathType.CatmullRom, PathMode.Full3D, 10, Color.red))
             .AppendInterval(1)
             .SetUpdate(true)
+            .SetTarget(gameObject)
             .OnUpdate(delegate {
                 cameraTrans.LookAt(new Vector3(0, cameraTrans.position.y, 0));
                 SetGuideImagePos(imgFinger);

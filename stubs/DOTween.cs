@@ -174,14 +174,6 @@ namespace DG.Tweening
             }
             return hit.Count;
         }
-
-        public static int Clear()
-        {
-            int n = active.Count;
-            foreach (var t in active) t.killed = true;
-            active.Clear();
-            return n;
-        }
     }
 
     public static class TweenSettingsExtensions

@@ -144,4 +144,14 @@ public class ShootingTests
         TestGame.Run("swipe 40", "wait 1");
         Assert.Equal(moves - 1, Moves);
     }
+
+    [Fact]
+    public void ATouchOnTheFirstLevelStopsOnlyTheGuideSoTheMovesLabelKeepsCounting()
+    {
+        TestGame.Start();
+        TestGame.Play();
+        TestGame.Run("tap " + TestGame.Aim(false).name, "wait 0.1", "tap 100 1900", "wait 1");
+        TestGame.Shoot(TestGame.Aim(false));
+        Assert.Contains("txtLeftMoves \"2\"", TestGame.Run("wait 1", "screen"));
+    }
 }
