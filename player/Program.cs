@@ -38,10 +38,10 @@ public static class Player
         input.txtLeftMoves = Child(canvas, "txtLeftMoves", new Vector3(540, 120, 0)).AddComponent<Text>();
 
         new GameObject("CylinederGroup");
-        var towerBase = new GameObject("TowerBase") { tag = "TowerBase" };
+        var towerBase = new GameObject("TowerBase") { tag = "TowerBase", layer = 9 };
         towerBase.transform.position = new Vector3(0, 1.25f, 0);
         towerBase.AddComponent<BoxCollider>().size = new Vector3(6, 1.5f, 6);
-        var water = new GameObject("Water") { tag = "Water" };
+        var water = new GameObject("Water") { tag = "Water", layer = 9 };
         water.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
         new GameObject("Purchaser").AddComponent<Purchaser>();
         Engine.EndSceneLoad();

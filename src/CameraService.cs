@@ -159,7 +159,7 @@ public class CameraService : ServiceBase<CameraService>
     void InitCurLevelEndWayPoints()
     {
         curLevelEndWayPoints.Clear();
-        DOTween.Kill(this.gameObject);
+        DOTween.Kill(cameraTrans);
         float angle;
         float angleLimitOffset = CommonFunction.CalculateAngle(cameraTrans.position.x,cameraTrans.position.z); //相机当前角度
         for (int i = 0; i < wayPointLimit;i++)

@@ -80,7 +80,7 @@ public class GameInputCustom : MonoBehaviour ,IEventHandler{
         }
 
         RaycastHit hitInfo;
-        if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hitInfo, (float)mask.value)) {
+        if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hitInfo, Mathf.Infinity, mask.value)) {
             if (!APP.CameraService.TouchUI()) {
                 if (TouchUtil.Tap()) {
                     if (IsForbidShoot(hitInfo)) return;

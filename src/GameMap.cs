@@ -8,6 +8,8 @@ public class GameMap : MonoBehaviour, IEventHandler
 {
     public GameObject cylinederGroup;
 
+    private Coroutine levelProgressRoutine;
+
     // Use this for initialization
     void Start()
     {
@@ -162,10 +164,9 @@ public class GameMap : MonoBehaviour, IEventHandler
             }
             else if(APP.GameData.IsGamePhase(GAME_PHASE.ON_START) || APP.GameData.IsGamePhase(GAME_PHASE.NONE))
             {
-                // Stops the progress check before starting it again, which is meant to keep it
-                // from running twice.
-                StopCoroutine(CheckLevelProgress());
-                StartCoroutine(CheckLevelProgress());
+                // Stops the running progress check before starting it again, so it never runs twice.
+                if (levelProgressRoutine != null) StopCoroutine(levelProgressRoutine);
+                levelProgressRoutine = StartCoroutine(CheckLevelProgress());
             }
                 
 

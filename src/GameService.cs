@@ -125,6 +125,7 @@ public class GameService : ServiceBase<GameService>, com.meet.admanager.android.
     {
         int rowLimit = APP.MapService.GetTopRow();
         this.cameraWayPoints.Clear();
+        this.cameraWayPointsBack.Clear();
         float ditance = APP.CameraService.distance;
 
         const float initOffset = 2.6f; //第一行到0点的高度+下一行和第一行的高度 = 1.4 + 1.2
@@ -156,9 +157,9 @@ public class GameService : ServiceBase<GameService>, com.meet.admanager.android.
     {
         Tuple<int,int> vaildCount = APP.MapService.GetVaildCylinderCount();
         bool isNoMoves = APP.GameData.GetCurTotalMoves().Equals(0);
-        bool isLevelSuccess = APP.GameData.GetCurLevelPercent() >= 1;
         float percent = vaildCount.Item1 / (vaildCount.Item2 - 20f);
         APP.GameData.SetCurLevelPercent(percent);
+        bool isLevelSuccess = APP.GameData.GetCurLevelPercent() >= 1;
         APP.EventManager.DispatchEvent(1003, null);
 
         if (isNoMoves && !isLevelSuccess && this.curCheckTime <= 0 && !APP.UIManager.GetIsShowing("UITimeOut"))

@@ -60,7 +60,7 @@ public class ServiceBase<T> : MonoBehaviour where T : MonoBehaviour
 
     }
 
-    void OnDestory() {
+    void OnDestroy() {
         applicationIsQuitting = true;
     }
     /// <summary>

@@ -33,6 +33,7 @@ public class UIGameStart : UIBase
         DoTextAnimation();
         float alpha = isFadeToTransparency ? 0 : 1;
         Sequence seqShow = DOTween.Sequence();
+        seqShow.SetTarget(gameObject);
         seqShow.Append(imgMainBg.DOFade(alpha, 1f));
         // The callback time equals the target alpha: at 0 it fires at once, at 1 when the fade-in
         // ends.
@@ -92,7 +93,7 @@ public class UIGameStart : UIBase
         if (isFadeToTransparency)
         {
             // Ten loops of a 3 second punch, so the tips wobble for about 30 seconds.
-            txtStartTips.transform.DOPunchRotation(Vector3.forward * 10, 3f, 4, 0).SetLoops(10);
+            txtStartTips.transform.DOPunchRotation(Vector3.forward * 10, 3f, 4, 0).SetLoops(10).SetTarget(gameObject);
         }
     }
 

@@ -70,8 +70,7 @@ public class UIMainBtns : UIBase
         btnMobileShake.image.sprite = Resources.Load<Sprite>(fileName);
         fileName = APP.GameData.GetIsOpenBlindnessMode() ? "Sprites/imgBtnBlindnessOn" : "Sprites/imgBtnBlindnessOff";
         btnBlindness.image.sprite = Resources.Load<Sprite>(fileName);
-        // Buttons are collapsed on every show, but isOpen is not reset, so the next click may
-        // close instead of open.
+        // Buttons are collapsed on every show and isOpen is reset, so the next click opens.
         ResetUI();
     }
 
@@ -180,6 +179,7 @@ public class UIMainBtns : UIBase
 
     private void ResetUI()
     {
+        isOpen = false;
         // The no-ads button hides once any in-app purchase is recorded.
         btnNoAds.gameObject.SetActive(!APP.GameData.GetIsPurchaseInApp());
         btnMobileShake.transform.position = btnSettingPos;

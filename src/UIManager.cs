@@ -29,13 +29,15 @@ public class UIManager : ManagerBase<UIManager>
     }
 
     /// <summary>
-    /// The current top is paused before the new screen is pushed on top of it.
+    /// The current top is paused before the new screen is pushed on top of it; a screen already in
+    /// the stack is taken out first, so it is never in it twice.
     /// </summary>
     public void ShowUI(string uiType,params object[] args) {
+        UIBase ui = GetUIByType(uiType);
+        uiList.Remove(ui);
         if (uiList.Count > 0) {
             uiList[uiList.Count - 1].OnPause();
         }
-        UIBase ui = GetUIByType(uiType);
         ui.gameObject.SetActive(true);
         uiList.Add(ui);
         ui.OnShow(args);
@@ -67,17 +69,15 @@ public class UIManager : ManagerBase<UIManager>
         uiList.RemoveAt(index);
         ui.OnHide();
         
-        // Resumes the new top only while PreUIIndex still points inside the smaller stack.
-        // Example: a screen built with two shown has PreUIIndex 1, and after hiding it with one
-        // left, 1 <= 0 fails and nothing resumes.
-        if (uiList.Count > 0 && ui.PreUIIndex <= uiList.Count - 1) {
+        // Resumes the new top only when the hidden screen was the top, the one that paused it.
+        if (uiList.Count > 0 && index == uiList.Count) {
             uiList[uiList.Count - 1].OnResume();
         }
         
         if (isDestory) {
             ui.OnDestory();
-            uiCacheDict.Remove(ui.name);
-            UnityEngine.GameObject.Destroy(ui);
+            uiCacheDict.Remove(uiName);
+            UnityEngine.GameObject.Destroy(ui.gameObject);
         }
     }
 
@@ -225,7 +225,7 @@ public class ManagerBase<T> : MonoBehaviour where T : MonoBehaviour
 
     }
 
-    void OnDestory()
+    void OnDestroy()
     {
         applicationIsQuitting = true;
     }

@@ -16,7 +16,9 @@ public class UITimeOut : UIBase {
             callBack = (Action) prama[0];
         }
         imgTimeOut.fillAmount = 1;
+        DOTween.Kill(gameObject);
         var mSequence = DOTween.Sequence();
+        mSequence.SetTarget(gameObject);
         mSequence.Append(imgTimeOut.DOFillAmount(0, 3));
         mSequence.AppendCallback(() => {
             callBack?.Invoke();
@@ -25,6 +27,7 @@ public class UITimeOut : UIBase {
     }
 
     public override void OnHide(bool isDestory = false) {
+        DOTween.Kill(gameObject);
         gameObject.SetActive(false);
     }
 

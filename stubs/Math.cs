@@ -111,6 +111,7 @@ namespace UnityEngine
     {
         public const float Deg2Rad = (float)(Math.PI / 180);
         public const float Rad2Deg = (float)(180 / Math.PI);
+        public const float Infinity = float.PositiveInfinity;
         public static float Abs(float v) => Math.Abs(v);
         public static float Cos(float v) => (float)Math.Cos(v);
         public static float Sin(float v) => (float)Math.Sin(v);

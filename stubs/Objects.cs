@@ -39,6 +39,7 @@ namespace UnityEngine
         internal bool isAsset;
         internal bool active = true;
         public string tag = "Untagged";
+        public int layer;
         public Transform transform { get; }
         public GameObject gameObject => this;
 
@@ -348,7 +349,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map, bool root = false)
         {
-            var g = new GameObject(source.name + (root ? "(Clone)" : "")) { tag = source.tag };
+            var g = new GameObject(source.name + (root ? "(Clone)" : "")) { tag = source.tag, layer = source.layer };
             map[source] = g;
             map[source.transform] = g.transform;
             g.active = source.active;

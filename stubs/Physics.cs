@@ -201,11 +201,12 @@ namespace UnityEngine
 
         internal static void Reset() => contacts.Clear();
 
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = float.PositiveInfinity)
+        // Only colliders whose object's layer is in the mask are hit; the default mask takes every layer.
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -1)
         {
             hit = default;
             float best = maxDistance;
-            foreach (var b in Bodies())
+            foreach (var b in Bodies().Where(b => (layerMask & 1 << b.collider.gameObject.layer) != 0))
             {
                 float t = b.collider.IsBox ? RayBox(ray, b) : RayCylinder(ray, b);
                 if (t >= 0 && t < best) { best = t; hit = new RaycastHit { collider = b.collider, distance = t, point = ray.origin + ray.direction * t }; }

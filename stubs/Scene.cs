@@ -127,6 +127,7 @@ namespace UnityEngine
                 switch (p.Name)
                 {
                     case "tag": g.tag = p.Value.GetString(); break;
+                    case "layer": g.layer = p.Value.GetInt32(); break;
                     case "active": g.active = p.Value.GetBoolean(); break;
                     case "position": g.transform.position = (Vector3)Convert(p.Value, typeof(Vector3)); break;
                     case "components":

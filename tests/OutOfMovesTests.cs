@@ -57,12 +57,41 @@ public class OutOfMovesTests
     }
 
     [Fact]
+    public void TheTimeOutCountsThreeSecondsFromItsLatestShowAndEndsWhenHidden()
+    {
+        TestGame.Start();
+        TestGame.Play();
+        int first = 0, second = 0;
+        APP.UIManager.ShowUI("UITimeOut", (System.Action)(() => first++));
+        TestGame.Run("wait 1");
+        APP.UIManager.HideUI("UITimeOut");
+        TestGame.Run("wait 3");
+        Assert.Equal(0, first);
+        APP.UIManager.ShowUI("UITimeOut", (System.Action)(() => first++));
+        TestGame.Run("wait 2");
+        APP.UIManager.ShowUI("UITimeOut", (System.Action)(() => second++));
+        TestGame.Run("wait 2");
+        Assert.Equal((0, 0), (first, second));
+        TestGame.Run("wait 1.1");
+        Assert.Equal((0, 1), (first, second));
+    }
+
+    [Fact]
     public void OutOfMovesAtAFullTowerTheLevelIsWonWithNoOffer()
     {
         TestGame.Start();
         TestGame.Play();
         APP.GameData.SetCurTotalMoves(3);
-        for (int shot = 0; shot < 3; shot++) TestGame.Shoot(TestGame.Aim());
+        for (int shot = 0; shot < 2; shot++) TestGame.Shoot(TestGame.Aim());
+        // The last ball lands between two progress checks: the next one sees the level won and no time-out.
+        CylinderItem last = TestGame.Aim();
+        var checks = new Counter();
+        APP.EventManager.AddEventListener(EventCode.UPDATE_LEVEL_PERCENT, checks);
+        while (checks.count == 0) TestGame.Run("wait 0.02");
+        TestGame.Run("tap " + last.name);
+        bool timeOut = false;
+        for (int i = 0; i < 20; i++) timeOut |= TestGame.Run("wait 0.1", "screen").Contains("UITimeOut");
+        Assert.False(timeOut);
         Assert.Equal(0, APP.GameData.GetCurTotalMoves());
         string end = TestGame.Run("wait 1", "screen");
         Assert.Contains("UILevelSuccess:", end);

@@ -32,10 +32,13 @@ public class ShootingTests
         TestGame.Run("tap " + TestGame.Aim(false).name);
         Assert.Contains("UIMessageTips: txtMsgTips \"one ball left\"", TestGame.Run("wait 1", "screen"));
         Assert.Equal(1, Moves);
+        // The tip goes away with its screen object when it ends.
+        TestGame.Run("wait 2");
+        Assert.DoesNotContain(GameObject.Find("Canvas").GetComponentsInChildren<Transform>(true), t => t.name.StartsWith("UIMessageTips"));
     }
 
     [Fact]
-    public void NoShotAtADarkPieceTheWaterOrTheBaseOrWithNoMovesLeft()
+    public void NoShotAtADarkPieceTheWaterTheBaseABallOrWithNoMovesLeft()
     {
         TestGame.Start();
         APP.GameData.SetCurGameLevel(1);
@@ -47,6 +50,12 @@ public class ShootingTests
         TestGame.TapAt(new Vector3(0, 1.6f, -3));
         Assert.Equal(moves, Moves);
         Assert.Empty(TestGame.Flying());
+        // A tap on the ball just shot passes through it to the base behind.
+        TestGame.Run("tap " + TestGame.Aim(false).name);
+        TestGame.TapAt(TestGame.Flying().Single().transform.position);
+        Assert.Equal(moves - 1, Moves);
+        Assert.Single(TestGame.Flying());
+        TestGame.Run("wait 2");
         APP.GameData.SetCurTotalMoves(0);
         TestGame.Run("tap " + TestGame.Aim().name);
         Assert.Empty(TestGame.Flying());

@@ -34,6 +34,11 @@ public class StartTests
         TestGame.Run("wait 5");
         Assert.True(APP.GameData.IsGamePhase(GAME_PHASE.ON_RUN));
         Assert.True(APP.MapService.canClick);
+        // The progress is checked once a second, however often the phase went through start.
+        var checks = new Counter();
+        APP.EventManager.AddEventListener(EventCode.UPDATE_LEVEL_PERCENT, checks);
+        TestGame.Run("wait 5");
+        Assert.InRange(checks.count, 4, 6);
         Assert.Contains(" 4 YYYGGGPPPRRRYYY\n 3 DDDDDDDDDDDDDDD\n 2 DDDDDDDDDDDDDDD\n 1 DDDDDDDDDDDDDDD\n 0 DDDDDDDDDDDDDDD", TestGame.Map().Replace("\r", ""));
         // As the top comes down, the rows below the band light up again.
         for (int row = 9; row < 12; row++)

@@ -80,3 +80,10 @@ static class TestGame
         return Run(FormattableString.Invariant($"tap {p.x:F0} {p.y:F0}"));
     }
 }
+
+// Counts the events of the codes it listens to.
+class Counter : IEventHandler
+{
+    public int count;
+    public void OnHandler(int eventCode, object data) => count++;
+}
