@@ -70,7 +70,7 @@ public class UIMainBtns : UIBase
         btnMobileShake.image.sprite = Resources.Load<Sprite>(fileName);
         fileName = APP.GameData.GetIsOpenBlindnessMode() ? "Sprites/imgBtnBlindnessOn" : "Sprites/imgBtnBlindnessOff";
         btnBlindness.image.sprite = Resources.Load<Sprite>(fileName);
-        // Buttons are collapsed on every show and isOpen is reset, so the next click opens.
+        // Buttons are collapsed on every show and the menu is reset to closed, so the next click opens.
         ResetUI();
     }
 
@@ -180,6 +180,7 @@ public class UIMainBtns : UIBase
     private void ResetUI()
     {
         isOpen = false;
+        btnSetting.transform.eulerAngles = btnSettingInitRotate;
         // The no-ads button hides once any in-app purchase is recorded.
         btnNoAds.gameObject.SetActive(!APP.GameData.GetIsPurchaseInApp());
         btnMobileShake.transform.position = btnSettingPos;

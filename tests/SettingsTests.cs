@@ -66,6 +66,19 @@ public class SettingsTests
     }
 
     [Fact]
+    public void ABoxAskedTwiceOverTheOpenSettingsClosesOnceAndResumesThem()
+    {
+        TestGame.Start();
+        TestGame.Play();
+        for (int shot = 0; shot < 4 && !APP.GameData.IsGamePhase(GAME_PHASE.ON_END); shot++) TestGame.Shoot(TestGame.Aim());
+        TestGame.Run("wait 0.5", "click btnSetting", "wait 0.5");
+        Assert.NotEqual(0, Buttons.btnSetting.transform.eulerAngles.z);
+        string closed = TestGame.Run("key Escape", "key Escape", "click btnCancel", "wait 1", "screen");
+        Assert.DoesNotContain("UIMessageBox", closed);
+        Assert.Equal(0, Buttons.btnSetting.transform.eulerAngles.z, 2);
+    }
+
+    [Fact]
     public void LogLinesAreTaggedWithTheirModule()
     {
         TestGame.Start();
