@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -37,13 +36,6 @@ public class DataTests
         Assert.Contains(picked, new[] { COLOR_ID.RED, COLOR_ID.YELLOW });
         Assert.Equal(COLOR_ID.BLUE, single);
         Assert.Equal(new[] { picked, COLOR_ID.BLUE }, third.ballColorArray);
-    }
-
-    class Listener : IEventHandler
-    {
-        public readonly List<object> got = new List<object>();
-        public System.Action onEvent;
-        public void OnHandler(int eventCode, object data) { got.Add(data); onEvent?.Invoke(); }
     }
 
     [Fact]

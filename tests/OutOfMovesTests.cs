@@ -85,9 +85,9 @@ public class OutOfMovesTests
         for (int shot = 0; shot < 2; shot++) TestGame.Shoot(TestGame.Aim());
         // The last ball lands between two progress checks: the next one sees the level won and no time-out.
         CylinderItem last = TestGame.Aim();
-        var checks = new Counter();
+        var checks = new Listener();
         APP.EventManager.AddEventListener(EventCode.UPDATE_LEVEL_PERCENT, checks);
-        while (checks.count == 0) TestGame.Run("wait 0.02");
+        while (checks.got.Count == 0) TestGame.Run("wait 0.02");
         TestGame.Run("tap " + last.name);
         bool timeOut = false;
         for (int i = 0; i < 20; i++) timeOut |= TestGame.Run("wait 0.1", "screen").Contains("UITimeOut");

@@ -35,10 +35,10 @@ public class StartTests
         Assert.True(APP.GameData.IsGamePhase(GAME_PHASE.ON_RUN));
         Assert.True(APP.MapService.canClick);
         // The progress is checked once a second, however often the phase went through start.
-        var checks = new Counter();
+        var checks = new Listener();
         APP.EventManager.AddEventListener(EventCode.UPDATE_LEVEL_PERCENT, checks);
         TestGame.Run("wait 5");
-        Assert.InRange(checks.count, 4, 6);
+        Assert.InRange(checks.got.Count, 4, 6);
         Assert.Contains(" 4 YYYGGGPPPRRRYYY\n 3 DDDDDDDDDDDDDDD\n 2 DDDDDDDDDDDDDDD\n 1 DDDDDDDDDDDDDDD\n 0 DDDDDDDDDDDDDDD", TestGame.Map().Replace("\r", ""));
         // As the top comes down, the rows below the band light up again.
         for (int row = 9; row < 12; row++)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -81,9 +82,10 @@ static class TestGame
     }
 }
 
-// Counts the events of the codes it listens to.
-class Counter : IEventHandler
+// Keeps the data of each event of the codes it listens to, and runs onEvent after each.
+class Listener : IEventHandler
 {
-    public int count;
-    public void OnHandler(int eventCode, object data) => count++;
+    public readonly List<object> got = new List<object>();
+    public Action onEvent;
+    public void OnHandler(int eventCode, object data) { got.Add(data); onEvent?.Invoke(); }
 }
