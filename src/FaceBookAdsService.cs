@@ -72,7 +72,7 @@ public class FaceBookAdsService : ServiceBase<FaceBookAdsService>
         APP.BILogService.AdsExtraMovesSuccess();
        
         APP.GameData.SetCurTotalMoves(3);
-        APP.EventManager.DispatchEvent(1103, null);
+        APP.EventManager.DispatchEvent(EventCode.UPDATE_LIFT_BULLET_SHOW, null);
 
         APP.FaceBookAdsService.LoadRewardedVidoe();
     }

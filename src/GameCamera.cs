@@ -116,12 +116,12 @@ public class GameCamera : MonoBehaviour {
         if (APP.GameData.GetCurLevelPercent() >= 1) {
             APP.CameraService.CameraTweenOnLevelSuccess();
 
-            APP.EventManager.DispatchEvent(1401);//成功通知
+            APP.EventManager.DispatchEvent(EventID.OPEN_LVLSUCESS_UI);//成功通知
         } else {
-            APP.EventManager.DispatchEvent(1402);//失败通知
+            APP.EventManager.DispatchEvent(EventID.OPEN_LVLFAILED_UI);//失败通知
         }
 
-        APP.EventManager.DispatchEvent(1006);
+        APP.EventManager.DispatchEvent(EventID.GAME_CLEAR_LEVEL_DATA);
 
         isEndLevel = true;
     }

@@ -26,8 +26,8 @@ public class GameInputCustom : MonoBehaviour ,IEventHandler{
     private int curLevel;
 
     void Start() {
-        APP.EventManager.AddEventListener(1103, this);
-        APP.EventManager.AddEventListener(1006, this);
+        APP.EventManager.AddEventListener(EventCode.UPDATE_LIFT_BULLET_SHOW, this);
+        APP.EventManager.AddEventListener(EventID.GAME_CLEAR_LEVEL_DATA, this);
         txtLeftMoves.text = APP.GameData.GetCurTotalMoves().ToString();
     }
 
@@ -40,7 +40,7 @@ public class GameInputCustom : MonoBehaviour ,IEventHandler{
             return;
         }
 
-        // Rolls a new color on the first frame of a level, after 1006 resets the index to 0, and
+        // Rolls a new color on the first frame of a level, after GAME_CLEAR_LEVEL_DATA resets the index to 0, and
         // whenever the color equals the one last shot.
         if (curMaterialIndex == 0 || curMaterialIndex == lastMaterialIndex) {
             curMaterialIndex = RandomMaterialIndex();
@@ -72,7 +72,7 @@ public class GameInputCustom : MonoBehaviour ,IEventHandler{
 
                 bulletImg.GetComponent<Image>().color = outColor;
                 APP.GameData.SetCurBulletColor(outColor);
-                APP.EventManager.DispatchEvent(1004);
+                APP.EventManager.DispatchEvent(EventCode.UPDATE_PROGRESS_COLOR);
             }
         }
         else {
@@ -112,12 +112,12 @@ public class GameInputCustom : MonoBehaviour ,IEventHandler{
                     bullet.GetComponent<Bullet>().Shoot(targetCylinder);
                     lastMaterialIndex = curMaterialIndex;
 
-                    // One move per shot. At exactly 1 move left, 1201 is dispatched; otherwise the
+                    // One move per shot. At exactly 1 move left, GAMEPLAY_ONE_BALL_LEFT is dispatched; otherwise the
                     // count is held at 0 or above.
                     APP.GameData.SetCurTotalMoves(APP.GameData.GetCurTotalMoves() - 1);
 
                     if (APP.GameData.GetCurTotalMoves().Equals(1)) {
-                        APP.EventManager.DispatchEvent(1201);
+                        APP.EventManager.DispatchEvent(EventID.GAMEPLAY_ONE_BALL_LEFT);
                     }
                     else {
                         if (APP.GameData.GetCurTotalMoves() <= 0)
@@ -193,11 +193,11 @@ public class GameInputCustom : MonoBehaviour ,IEventHandler{
 
     public void OnHandler(int eventCode, object data) {
         switch (eventCode) {
-            case 1103:
+            case EventCode.UPDATE_LIFT_BULLET_SHOW:
                 UpdateLeftMoves();
                 break;
-            case 1006:
-                // Event 1006 is dispatched at level end; a zero index makes Update roll a fresh
+            case EventID.GAME_CLEAR_LEVEL_DATA:
+                // GAME_CLEAR_LEVEL_DATA is dispatched at level end; a zero index makes Update roll a fresh
                 // color for the next level.
                 curMaterialIndex = 0; 
                 break;

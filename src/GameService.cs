@@ -160,7 +160,7 @@ public class GameService : ServiceBase<GameService>, com.meet.admanager.android.
         float percent = vaildCount.Item1 / (vaildCount.Item2 - 20f);
         APP.GameData.SetCurLevelPercent(percent);
         bool isLevelSuccess = APP.GameData.GetCurLevelPercent() >= 1;
-        APP.EventManager.DispatchEvent(1003, null);
+        APP.EventManager.DispatchEvent(EventCode.UPDATE_LEVEL_PERCENT, null);
 
         if (isNoMoves && !isLevelSuccess && this.curCheckTime <= 0 && !APP.UIManager.GetIsShowing("UITimeOut"))
         {

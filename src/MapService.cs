@@ -190,7 +190,7 @@ public class MapService : ServiceBase<MapService>
     {
         item.GetComponent<MeshRenderer>().material = CommonFunction.GetMaterialByColorID(COLOR_ID.DARK);
         item.curColorID = COLOR_ID.DARK;
-        APP.EventManager.DispatchEvent(1302, MOBLIE_VIBRATE_TYPE.LOCK);
+        APP.EventManager.DispatchEvent(EventID.MOBLIE_VIBRATE, MOBLIE_VIBRATE_TYPE.LOCK);
     }
 
     /// <summary>
@@ -205,6 +205,6 @@ public class MapService : ServiceBase<MapService>
         renderer.material = CommonFunction.GetMaterialByColorID(item.originColorID);
         item.curColorID = item.originColorID;
         rigidbody.isKinematic = false;
-        APP.EventManager.DispatchEvent(1302, MOBLIE_VIBRATE_TYPE.UNLOCK);
+        APP.EventManager.DispatchEvent(EventID.MOBLIE_VIBRATE, MOBLIE_VIBRATE_TYPE.UNLOCK);
     }
 }

@@ -10,7 +10,7 @@ public class UIFPS : UIBase
     
     public override void OnInit()
     {
-        APP.EventManager.AddEventListener(1104, this);
+        APP.EventManager.AddEventListener(EventCode.UPDATE_FPS, this);
     }
 
     public override void OnHide(bool isDestory = false)
@@ -25,9 +25,9 @@ public class UIFPS : UIBase
 
     public override void OnHandler(int eventCode, object data)
     {
-        if (eventCode == 1104)
+        if (eventCode == EventCode.UPDATE_FPS)
         {
-            // Event 1104 carries the FPS value as data and is printed as it arrives.
+            // UPDATE_FPS carries the FPS value as data and is printed as it arrives.
             text.text = "FPS: "+data;
         }
     }

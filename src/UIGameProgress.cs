@@ -29,8 +29,8 @@ public class UIGameProgress : UIBase
     private const string YELLOW_COLOR = "#D7C358";
     public override void OnInit()
     {
-        APP.EventManager.AddEventListener(1003, this);
-        APP.EventManager.AddEventListener(1004, this);
+        APP.EventManager.AddEventListener(EventCode.UPDATE_LEVEL_PERCENT, this);
+        APP.EventManager.AddEventListener(EventCode.UPDATE_PROGRESS_COLOR, this);
         mainSlider.interactable = false;
         failedSlider.interactable = false;
     }
@@ -65,15 +65,15 @@ public class UIGameProgress : UIBase
 
     public override void OnHandler(int eventCode, object data)
     {
-        if (eventCode == 1003)
+        if (eventCode == EventCode.UPDATE_LEVEL_PERCENT)
         {            
             float percent = APP.GameData.GetCurLevelPercent();
             UpdateGameProgress(percent);
         }
 
-        // Event 1004 swaps the stored yellow for the darker YELLOW_COLOR, compared as "#RRGGBB"
+        // UPDATE_PROGRESS_COLOR swaps the stored yellow for the darker YELLOW_COLOR, compared as "#RRGGBB"
         // text.
-        if (eventCode == 1004)//骨头与背景颜色过于接近
+        if (eventCode == EventCode.UPDATE_PROGRESS_COLOR)//骨头与背景颜色过于接近
         {
             curColor = APP.GameData.GetCurBulletColor();
             string tinyCurColor = ColorUtility.ToHtmlStringRGB(curColor);

@@ -104,7 +104,7 @@ public class UIGameStart : UIBase
         {
             // Always dispatches false here, because this branch only runs when
             // isFadeToTransparency is true.
-            APP.EventManager.DispatchEvent(1005,!isFadeToTransparency);
+            APP.EventManager.DispatchEvent(EventID.GAME_CHANGE_LEVEL,!isFadeToTransparency);
             Transform cameraTdf = Camera.main.transform;
             // Puts the camera back at its start height and distance, looking level at the axis.
             cameraTdf.position = new Vector3(0, APP.CameraService.initCameraPosY, -APP.CameraService.distance);
