@@ -71,7 +71,7 @@ public class FaceBookAdsService : ServiceBase<FaceBookAdsService>
     {
         APP.BILogService.AdsExtraMovesSuccess();
        
-        APP.GameData.SetCurTotalMoves(3);
+        APP.GameData.SetCurTotalMoves(Constants.EXTRA_MOVES_ON_END);
         APP.EventManager.DispatchEvent(EventCode.UPDATE_LIFT_BULLET_SHOW, null);
 
         APP.FaceBookAdsService.LoadRewardedVidoe();
@@ -93,7 +93,7 @@ public class FaceBookAdsService : ServiceBase<FaceBookAdsService>
         {
            LoadBannerAd();
 
-            yield return new WaitForSeconds(60.0f);
+            yield return new WaitForSeconds(Constants.FB_BANNER_TIME_INTERVEL);
         }
     }
 

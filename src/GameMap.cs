@@ -38,14 +38,14 @@ public class GameMap : MonoBehaviour, IEventHandler
         {
             // Odd rows are turned 12 degrees, half of the 24-degree step between the 15 columns,
             // so the pieces in neighbouring rows sit staggered.
-            float rowOffset = i % 2 == 0 ? 0: 12;
+            float rowOffset = i % 2 == 0 ? 0: Constants.HALF_CYLINDER_STEP_ANGLE_IN_CIRCLE;
             // Rows start 2.6 units up and climb by 1.2 times the map's y scale each; row 2 at
             // scale 1 sits at 5.0.
-            float height = 2.6f + i * transform.localScale.y * 1.2f;
+            float height = Constants.CYLINDER_ORIGIN_Y + i * transform.localScale.y * 1.2f;
 
             // Every ring always holds 15 pieces whatever the level's col value, so the level's
             // colour grid needs at least 15 columns.
-            for (int j=0; j<15; ++j)
+            for (int j=0; j<Constants.CYLINDER_COUNT_PER_CIRCLE; ++j)
             {
                 GameObject cylinder = APP.ResourceManager.Cylinder_Pool.Create();
                 cylinder.name = "cylinder["+i+","+j+"]";
@@ -59,9 +59,9 @@ public class GameMap : MonoBehaviour, IEventHandler
 
                 // Each column is 24 degrees on from the last on a ring of radius 2.4; column 0 of
                 // an even row lands at (2.4, height, 0).
-                float deg = 360.0f / 15 * j;
-                float x =2.4f* Mathf.Cos((deg + rowOffset) * Mathf.Deg2Rad);
-                float z =2.4f* Mathf.Sin((deg + rowOffset) * Mathf.Deg2Rad);
+                float deg = Constants.CYLINDER_STEP_ANGLE_IN_CIRCLE * j;
+                float x =Constants.CIRCLE_RADIUS* Mathf.Cos((deg + rowOffset) * Mathf.Deg2Rad);
+                float z =Constants.CIRCLE_RADIUS* Mathf.Sin((deg + rowOffset) * Mathf.Deg2Rad);
 
                 Vector3 pos = new Vector3(x, height, z);
                 cylinder.transform.position = pos;

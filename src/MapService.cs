@@ -58,11 +58,11 @@ public class MapService : ServiceBase<MapService>
             return;
         }
 
-        APP.GameData.CurTotalHeight = 2.6f + topRow * transform.localScale.y * 1.2f;
+        APP.GameData.CurTotalHeight = Constants.CYLINDER_ORIGIN_Y + topRow * transform.localScale.y * 1.2f;
 
         if (isNeedInitLevel)
         {
-            int onceRows = APP.GameData.GetCurGameLevel().Equals(0) ? 10 : 8;
+            int onceRows = APP.GameData.GetCurGameLevel().Equals(0) ? Constants.MAX_ENABLE_LAYER_FIRST : Constants.MAX_ENABLE_LAYER;
             LockOrUnlockCylinders(cylinders, true, topRow - onceRows);
             isNeedInitLevel = false;
         }
@@ -83,7 +83,7 @@ public class MapService : ServiceBase<MapService>
             }
         }
 
-        maxHeight = (maxHeight - 2.6f) / 1.2f;
+        maxHeight = (maxHeight - Constants.CYLINDER_ORIGIN_Y) / 1.2f;
         return Mathf.RoundToInt(maxHeight);
     }
 
@@ -96,7 +96,7 @@ public class MapService : ServiceBase<MapService>
 
         bool isUnlock = false;
         CylinderItem[] lockCylinders = cylinederGroup.GetComponentsInChildren<CylinderItem>();
-        int onceRows = APP.GameData.GetCurGameLevel().Equals(0) ? 10 : 8;
+        int onceRows = APP.GameData.GetCurGameLevel().Equals(0) ? Constants.MAX_ENABLE_LAYER_FIRST : Constants.MAX_ENABLE_LAYER;
         int lockRows = this.lastTopRow - onceRows;
 
         if (lockRows == this.lastUnlockRow)
@@ -147,7 +147,7 @@ public class MapService : ServiceBase<MapService>
                     continue;
                 } 
 
-                if (v.IsSameColor(c) && !v.IsContainsItem(c) && Vector3.Distance(v.transform.position,c.transform.position) <= 1.6f)
+                if (v.IsSameColor(c) && !v.IsContainsItem(c) && Vector3.Distance(v.transform.position,c.transform.position) <= Constants.CHECK_MISSINF_ITEM_DIS_LIMIT)
                 {
                     v.SupplementItem(c);
                 }

@@ -39,7 +39,7 @@ public class UIWaiting : UIBase {
     }
 
     IEnumerator WaitTimeOut() {
-        yield return new WaitForSeconds(10);
+        yield return new WaitForSeconds(Constants.PURCHASE_WAIT_TIME);
         APP.UIManager.HideUI(typeof(UIWaiting).Name,true);
     }
 }
