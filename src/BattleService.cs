@@ -94,8 +94,7 @@ public class BattleService : ServiceBase<BattleService>, IEventHandler
         APP.BILogService.LevelSuccess();        
         PlayParticleAnimWhenSucess();
         // On success the level goes up by one and the saved failed percent is reset to 0.
-        int sLevel = APP.GameData.GetCurGameLevel();
-        APP.GameData.SetCurGameLevel(sLevel + 1);        
+        APP.GameData.SetCurGameLevel(APP.GameData.GetCurGameLevel() + 1);        
         APP.GameData.SetLevelFailedPercent(0.0f);
     }
 

@@ -40,7 +40,7 @@ public class Bullet : MonoBehaviour
         float x = (shootTarget.x - shootOrigin.x) / shootTime;
         // The vertical speed gets 6 extra units per second on top of distance over time, to lift
         // the shot against the falling pull added in FixedUpdate.
-        float y = (shootTarget.y - shootOrigin.y) / shootTime - -6.0f * 1;
+        float y = (shootTarget.y - shootOrigin.y) / shootTime + 6.0f;
         float z = (shootTarget.z - shootOrigin.z) / shootTime;
 
         shootSpeedDir = new Vector3(x, y, z);

@@ -63,8 +63,7 @@ public class GameMap : MonoBehaviour, IEventHandler
                 float x =Constants.CIRCLE_RADIUS* Mathf.Cos((deg + rowOffset) * Mathf.Deg2Rad);
                 float z =Constants.CIRCLE_RADIUS* Mathf.Sin((deg + rowOffset) * Mathf.Deg2Rad);
 
-                Vector3 pos = new Vector3(x, height, z);
-                cylinder.transform.position = pos;
+                cylinder.transform.position = new Vector3(x, height, z);
             }
            
         }

@@ -44,8 +44,7 @@ public class GameService : ServiceBase<GameService>, com.meet.admanager.android.
     /// <param name="pause">If set to <c>true</c> pause.</param>
     public void SetGamePause(bool pause)
     {
-        string state = pause ? "Pause" : "Resume";
-        LogUtils.Net.Log(state);
+        LogUtils.Net.Log(pause ? "Pause" : "Resume");
         isPauseGame = pause;
     }
 
@@ -114,8 +113,7 @@ public class GameService : ServiceBase<GameService>, com.meet.admanager.android.
 
     void SetGuideImagePos(Image img)
     {
-        Vector3 targetPos = Camera.main.WorldToScreenPoint(targetItem.transform.position);
-        img.transform.position = targetPos;
+        img.transform.position = Camera.main.WorldToScreenPoint(targetItem.transform.position);
     }
 
     /// <summary>

@@ -43,12 +43,12 @@ public class LevelData
         try
         {
             XmlNode root = doc.SelectSingleNode("data");
-            key = (root.Attributes["key"]).Value;
+            key = root.Attributes["key"].Value;
             row = int.Parse(root.Attributes["row"].Value);
             col = int.Parse(root.Attributes["col"].Value);
 
-            XmlNode node = (root.SelectSingleNode("cylinders"));
-            string colors = (node.Attributes["colors"]).Value;
+            XmlNode node = root.SelectSingleNode("cylinders");
+            string colors = node.Attributes["colors"].Value;
 
             colorArray = new int[row, col];
 

@@ -40,9 +40,7 @@ public class PlatformService : ServiceBase<PlatformService>
         APP.UIManager.ShowUI("UIWaiting");
         Debug.Log(" Pay payIndex: " + payIndex);
 
-        bool isInit = Purchaser.instance.IsInitialized();
-
-        if (!isInit)
+        if (!Purchaser.instance.IsInitialized())
         {
             //初始化
             Purchaser.instance.InitializePurchasing();

@@ -67,8 +67,7 @@ public class UIGameProgress : UIBase
     {
         if (eventCode == EventCode.UPDATE_LEVEL_PERCENT)
         {            
-            float percent = APP.GameData.GetCurLevelPercent();
-            UpdateGameProgress(percent);
+            UpdateGameProgress(APP.GameData.GetCurLevelPercent());
         }
 
         // UPDATE_PROGRESS_COLOR swaps the stored yellow for the darker YELLOW_COLOR, compared as "#RRGGBB"
