@@ -54,11 +54,11 @@ public class LevelData
 
             // Colours come as one comma-separated list, read row by row, and it needs at least row
             // times col entries.
-            string[] son = Regex.Split(colors, ",", RegexOptions.IgnoreCase);
+            string[] colorValues = Regex.Split(colors, ",", RegexOptions.IgnoreCase);
 
             for (int j = 0; j < row * col; ++j)
             {
-                int color = int.Parse(son[j]);
+                int color = int.Parse(colorValues[j]);
                 // The flat index j maps to row j / col and column j % col; with col 15, j = 17 is
                 // row 1, column 2.
                 colorArray[j / col, j % col] = color;                

@@ -75,8 +75,8 @@ public class UIGameProgress : UIBase
         if (eventCode == EventCode.UPDATE_PROGRESS_COLOR)//骨头与背景颜色过于接近
         {
             curColor = APP.GameData.GetCurBulletColor();
-            string tinyCurColor = ColorUtility.ToHtmlStringRGB(curColor);
-            if (CommonFunction.GetColorNumberByColorID(COLOR_ID.YELLOW).Equals("#"+tinyCurColor) && ColorUtility.TryParseHtmlString(YELLOW_COLOR,out Color newColor))
+            string curColorHtml = ColorUtility.ToHtmlStringRGB(curColor);
+            if (CommonFunction.GetColorNumberByColorID(COLOR_ID.YELLOW).Equals("#"+curColorHtml) && ColorUtility.TryParseHtmlString(YELLOW_COLOR,out Color newColor))
             {
                 curColor = newColor;
             }

@@ -105,10 +105,10 @@ public class UIGameStart : UIBase
             // Always dispatches false here, because this branch only runs when
             // isFadeToTransparency is true.
             APP.EventManager.DispatchEvent(EventID.GAME_CHANGE_LEVEL,!isFadeToTransparency);
-            Transform cameraTdf = Camera.main.transform;
+            Transform cameraTrans = Camera.main.transform;
             // Puts the camera back at its start height and distance, looking level at the axis.
-            cameraTdf.position = new Vector3(0, APP.CameraService.initCameraPosY, -APP.CameraService.distance);
-            cameraTdf.LookAt(new Vector3(0,cameraTdf.position.y,0));
+            cameraTrans.position = new Vector3(0, APP.CameraService.initCameraPosY, -APP.CameraService.distance);
+            cameraTrans.LookAt(new Vector3(0,cameraTrans.position.y,0));
             isLockClick = false;
         }
         else
